@@ -201,6 +201,7 @@ namespace CyviTo
 			List<Filiale> jsonFiliali = JsonConvert.DeserializeObject<List<Filiale>>(wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=getfiliali&azicode="+azicode)));
 			wc.Dispose();
 			
+			CmbFiliale.Items.Clear();
 			foreach (Filiale fil in jsonFiliali)
 			{
 				if (!IsEmpti(fil.SessionID))
@@ -353,14 +354,14 @@ namespace CyviTo
 			}
 		}
 
-		private bool SalvaCattura(CaptureConfig capt)
+		private bool SalvaCattura(CaptureConfig capt, string cmdtype = "savecapture")
 		{
 			using (WebClient wc = new WebClient())
 			{
 				wc.BaseAddress = Configuration.captureurl;
 				string url =TxtUrl.Text;
 				string azicode = TxtAzienda.Text;
-				string commonUrl = @"CaptureServlet?cmdtype=savecapture&azicode="+azicode+"&sessionid?"+sessionid;
+				string commonUrl = @"CaptureServlet?cmdtype="+cmdtype+"&azicode="+azicode+"&sessionid?"+sessionid;
 				wc.Headers.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; .NET CLR 1.0.3705;)");
 				wc.Headers[HttpRequestHeader.ContentType] = "application/json";
 				try
@@ -399,7 +400,7 @@ namespace CyviTo
 
 		private void BtnSalvaPar_Click(object sender, EventArgs e)
 		{
-			
+			BtnSalva_Click(sender, e);
 		}
 
 		private void BtnUscita_Click(object sender, EventArgs e)
@@ -410,7 +411,17 @@ namespace CyviTo
 
 		private void BtnElimina_Click(object sender, EventArgs e)
 		{
-			
+			CaptureConfig captConfig = new CaptureConfig();
+			captConfig.Cfgid = CaptureID;
+			if (SalvaCattura(captConfig, "deletecapture"))
+			{
+				BtnAnnullaPar_Click(null, null);
+				BtnConferma_Click(null, null);
+			}
+			else
+			{
+				MessageBox.Show("L'eliminazione della cattura non è andata a buon fine.\nRiprova tra qualche minuto");
+			}
 		}
 
 		private void CaptureDialog_Load(object sender, EventArgs e)
@@ -719,7 +730,7 @@ namespace CyviTo
 			this.DataGridCapturConfig.RowHeadersBorderStyle = DataGridViewHeaderBorderStyle.None;
 			this.DataGridCapturConfig.Size = new Size(499, 104);
 			this.DataGridCapturConfig.TabIndex = 14;
-			this.DataGridCapturConfig.CellContentDoubleClick += new DataGridViewCellEventHandler(this.DataGridCapturConfig_CellDoubleClick);
+			this.DataGridCapturConfig.CellDoubleClick += new DataGridViewCellEventHandler(this.DataGridCapturConfig_CellDoubleClick);
 			// 
 			// BtnUscita
 			// 

@@ -162,8 +162,16 @@ namespace CyviTo
 
     public static bool IsServiceInstalled(string serviceName)
     {
-      // get list of Windows services
-      ServiceController[] services = ServiceController.GetServices();
+      // get list of Windows services; Mono has no service manager, so there is none there
+      ServiceController[] services;
+      try
+      {
+        services = ServiceController.GetServices();
+      }
+      catch (NotImplementedException)
+      {
+        return false;
+      }
 
       // try to find service name
       foreach (ServiceController service in services)

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Windows.Forms;
@@ -23,7 +24,7 @@ namespace CyviTo
         WebClient webD = new WebClient();
         if (appCurrentPath != "C:\\NorviMexLocal")
         {
-          webD.DownloadFile(@"https://www.deploy-main.example/.deploy/NorviMex.ini", appCurrentPath + "\\NorviMex.ini");
+          webD.DownloadFile(ConfigurationManager.AppSettings["deployurl"], appCurrentPath + "\\NorviMex.ini");
         }
         else
         {
@@ -34,7 +35,7 @@ namespace CyviTo
         Configuration.remoteurl = config.IniReadValue("DEFAULT", "remoteurl");
         Configuration.captureurl = config.IniReadValue("DEFAULT", "captureurl");
         Configuration.norvimexurl = config.IniReadValue("DEFAULT", "norvimexurl");
-        Configuration.applicationPath = appCurrentPath + "\\";
+        Configuration.applicationPath = appCurrentPath + Path.DirectorySeparatorChar;
         Configuration.JavaHomePath = config.IniReadValue("DEFAULT", "JavaHomePath");
         Configuration.commandexec = config.IniReadValue("DEFAULT", "commandexec");
         Configuration.commandparameter = config.IniReadValue("DEFAULT", "commandparameter");

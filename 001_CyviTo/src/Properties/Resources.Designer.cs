@@ -228,7 +228,7 @@ namespace CyviTo.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to &lt;separator&gt;.
+        ///   Looks up a localized string similar to -; ToolStripItemCollection.Add makes a separator line of it.
         /// </summary>
         public static string Separator {
             get {
