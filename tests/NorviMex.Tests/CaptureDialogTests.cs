@@ -78,7 +78,7 @@ namespace NorviMex.Tests
       }
     }
 
-    public static void Opening()
+    internal static void Opening()
     {
       Run(() => Assert.Equal(new[] { Configuration.captureurl, "" }, new[] { Text("TxtUrl"), Text("TxtAzienda") }),
         () => Click("BtnAnnulla"));
@@ -89,7 +89,7 @@ namespace NorviMex.Tests
         () => Click("BtnAnnulla"));
     }
 
-    public static void FieldsAndRefusals()
+    internal static void FieldsAndRefusals()
     {
       Run(() =>
         {
@@ -116,7 +116,7 @@ namespace NorviMex.Tests
         });
     }
 
-    public static void LoginAndEditing()
+    internal static void LoginAndEditing()
     {
       string serial = Utility.GetHdserial(Configuration.applicationPath);
       Assert.Matches("^[0-9A-F]{4}-[0-9A-F]{4}$", serial);
@@ -147,7 +147,7 @@ namespace NorviMex.Tests
         });
     }
 
-    public static void SavingAndDeleting()
+    internal static void SavingAndDeleting()
     {
       Run(() =>
         {

@@ -15,7 +15,7 @@ namespace NorviMex.Tests
       try
       {
         AppFolder.Configure(AppDomain.CurrentDomain.BaseDirectory);
-        typeof(Child).Assembly.GetType(args[0]).GetMethod(args[1]).Invoke(null, null);
+        typeof(Child).Assembly.GetType(args[0]).GetMethod(args[1], BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         return 0;
       }
       catch (Exception ex)

@@ -55,7 +55,7 @@ namespace NorviMex.Tests
     /// <summary>
     /// In Child: once the client is started, Aggiornamenti; the process ends in the update.
     /// </summary>
-    public static void ClickAggiornamenti()
+    internal static void ClickAggiornamenti()
     {
       var context = new CustomApplicationContext();
       AppFolder.WaitFor(() => File.Exists("javaw.args"), "the client at start");
