@@ -123,7 +123,17 @@ namespace NorviMex.Tests
 
     public string Log()
     {
-      return File.ReadAllText(Dir + string.Format("norvimex_log.{0:yyyy-MM-dd}.log", DateTime.Now));
+      return File.ReadAllText(TodaysLog(Dir));
+    }
+
+    /// <summary>
+    /// The day's log that LogWriter writes in the folder; null for the folder of the NorviMex.exe
+    /// that this process loaded.
+    /// </summary>
+    public static string TodaysLog(string dir = null)
+    {
+      dir = dir ?? Path.GetDirectoryName(typeof(LogWriter).Assembly.Location) + "/";
+      return dir + string.Format("norvimex_log.{0:yyyy-MM-dd}.log", DateTime.Now);
     }
 
     public static void WaitFor(Func<bool> condition, string what)

@@ -10,8 +10,8 @@ namespace NorviMex.Tests
     [Fact]
     public void AppendsToTheDaysLogBesideTheProgramAndDeletesLogsOlderThanEightDays()
     {
-      string dir = Path.GetDirectoryName(typeof(LogWriter).Assembly.Location) + "/";
-      string today = dir + string.Format("norvimex_log.{0:yyyy-MM-dd}.log", DateTime.Now);
+      string today = AppFolder.TodaysLog();
+      string dir = Path.GetDirectoryName(today) + "/";
       string old = dir + "norvimex_log.old.log";
       string recent = dir + "norvimex_log.recent.log";
       File.WriteAllText(old, "");

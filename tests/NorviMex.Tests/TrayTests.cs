@@ -51,7 +51,7 @@ namespace NorviMex.Tests
         Click(context, "Avvia NorviMex");
         AppFolder.WaitFor(() => File.Exists(app.ClientArgs), "the client");
         Assert.Equal(new[] { "-cp", "client.jar;lib/*", "forms.fMain", "https://app1.server.example/gps/commandmanager", "gps" }, File.ReadAllLines(app.ClientArgs));
-        string log = File.ReadAllText(Path.GetDirectoryName(typeof(LogWriter).Assembly.Location) + string.Format("/norvimex_log.{0:yyyy-MM-dd}.log", System.DateTime.Now));
+        string log = File.ReadAllText(AppFolder.TodaysLog());
         Assert.Contains("WARNING : ", log);
         Assert.Contains("  :-cp \"client.jar;lib/*\" forms.fMain https://app1.server.example/gps/commandmanager gps", log);
       }
