@@ -118,7 +118,7 @@ namespace CyviTo
 			
 			
 			WebClient wc = new WebClient();
-			string Result = wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=login&azicode="+azicode+"&sessionid?"+sessionid+"&username="+login+"&pwd="+password));
+			string Result = wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=login&azicode="+Uri.EscapeDataString(azicode)+"&sessionid="+sessionid+"&username="+Uri.EscapeDataString(login)+"&pwd="+Uri.EscapeDataString(password)));
 
 			List<object> returnListJson = JsonConvert.DeserializeObject<List<object>>(Result);
 			if (returnListJson != null && returnListJson.ToArray().Length == 13)
@@ -134,7 +134,7 @@ namespace CyviTo
 
 				logged = true;
 				tabControl1.SelectTab(TabParametri);
-				Result = wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=getcaptureconfig&azicode=" + azicode + "&sessionid?" + sessionid + "&username=" + login + "&pwd=" + password));
+				Result = wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=getcaptureconfig&azicode=" + Uri.EscapeDataString(azicode) + "&sessionid=" + sessionid + "&username=" + Uri.EscapeDataString(login) + "&pwd=" + Uri.EscapeDataString(password)));
 				if (Result != null)
 				{
 					Captures = new List<Capture>();
@@ -198,8 +198,21 @@ namespace CyviTo
 			string azicode = TxtAzienda.Text;
 			
 			WebClient wc = new WebClient();
-			List<Filiale> jsonFiliali = JsonConvert.DeserializeObject<List<Filiale>>(wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=getfiliali&azicode="+azicode)));
-			wc.Dispose();
+			List<Filiale> jsonFiliali;
+			try
+			{
+				jsonFiliali = JsonConvert.DeserializeObject<List<Filiale>>(wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=getfiliali&azicode="+Uri.EscapeDataString(azicode))));
+			}
+			catch (Exception ex) when (ex is WebException || ex is UriFormatException)
+			{
+				TxtUrl.BackColor = redbgcolor;
+				BtnConferma.Enabled = false;
+				return;
+			}
+			finally
+			{
+				wc.Dispose();
+			}
 			
 			CmbFiliale.Items.Clear();
 			foreach (Filiale fil in jsonFiliali)
@@ -210,7 +223,10 @@ namespace CyviTo
 				}
 				CmbFiliale.Items.Add(new ComboboxValue(fil.Filid, fil.FilRagioneSociale));
 			}
-			CmbFiliale.SelectedIndex=0;
+			if (CmbFiliale.Items.Count > 0)
+			{
+				CmbFiliale.SelectedIndex=0;
+			}
 			BtnConferma.Enabled = true;
 		}
 
@@ -337,6 +353,11 @@ namespace CyviTo
 		{
 			CaptureConfig captConfig = new CaptureConfig();
 			CaptureType cattura = (CaptureType)CmbTipoCattura.SelectedItem;
+			if (cattura == null)
+			{
+				MessageBox.Show("Selezionare il tipo di cattura");
+				return;
+			}
 			captConfig.Cfgparametro = cattura.Name;
 			captConfig.Cfgvalore = TxtDepoDir.Text;
 			captConfig.Pattern = TxtPattern.Text;
@@ -358,15 +379,15 @@ namespace CyviTo
 		{
 			using (WebClient wc = new WebClient())
 			{
-				wc.BaseAddress = Configuration.captureurl;
+				wc.BaseAddress = TxtUrl.Text;
 				string url =TxtUrl.Text;
 				string azicode = TxtAzienda.Text;
-				string commonUrl = @"CaptureServlet?cmdtype="+cmdtype+"&azicode="+azicode+"&sessionid?"+sessionid;
+				string commonUrl = @"CaptureServlet?cmdtype="+cmdtype+"&azicode="+Uri.EscapeDataString(azicode)+"&sessionid="+sessionid;
 				wc.Headers.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; .NET CLR 1.0.3705;)");
 				wc.Headers[HttpRequestHeader.ContentType] = "application/json";
 				try
 				{
-					string act = "&act=" + JsonConvert.SerializeObject(capt);
+					string act = "&act=" + Uri.EscapeDataString(JsonConvert.SerializeObject(capt));
 					Console.WriteLine(wc.DownloadString(commonUrl + act));
 					return true;
 				}

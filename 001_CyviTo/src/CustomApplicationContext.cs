@@ -81,6 +81,7 @@ namespace CyviTo
       javaExist = Directory.Exists(currentpath + JavaHomePath);
       CaptureTimer = new Timer();
       CaptureTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnCpaTimedEvent);
+      CaptureTimer.SynchronizingObject = ContextMenu;
       CaptureTimer.Interval = 6000;
       CaptureTimer.Start();
       SearchForUpdate();
@@ -366,7 +367,7 @@ namespace CyviTo
 
       string newUrlBellatoGps = onlineini.IniReadValue("ROOT", "newurl");
 
-      if (!String.IsNullOrEmpty(newUrlBellatoGps) | force)
+      if (!String.IsNullOrEmpty(newUrlBellatoGps))
       {
         var norviMexIni = new IniFile(currentpath + "NorviMex.ini");
         norviMexIni.IniWriteValue("DEFAULT", "commandparameter", "-cp \"client.jar;lib/*\" forms.fMain https://" + newUrlBellatoGps + "/gps/commandmanager gps");
@@ -375,7 +376,7 @@ namespace CyviTo
       if (!onlineversion.Equals(currentversion, StringComparison.CurrentCulture) | force)
       {
         string prog = onlineini.IniReadValue("ROOT", "runner");
-        if (!String.IsNullOrEmpty(prog) | force)
+        if (!String.IsNullOrEmpty(prog))
         {
           if (is64Bit)
           {
@@ -420,9 +421,10 @@ namespace CyviTo
 
     static void Download(string url, string dest)
     {
-      WebClient client = new WebClient();
-      client.DownloadFile(new Uri(url), dest);
-      client.Dispose();
+      using (WebClient client = new WebClient())
+      {
+        client.DownloadFile(new Uri(url), dest);
+      }
     }
   }
 }

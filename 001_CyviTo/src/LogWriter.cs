@@ -10,6 +10,7 @@ namespace CyviTo
     private const string SWARNING = "WARNING";
     private const string SERROR = "ERROR";
 
+    [ThreadStatic]
     private static string m_exePath = String.Empty;
     public static void Info(string logMessage)
     {

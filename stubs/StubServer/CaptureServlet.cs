@@ -1,5 +1,6 @@
 // Stand-in for the capture server's CaptureServlet: companies, their filiali, users and captures
-// from a JSON file, kept in memory while the server runs.
+// from a JSON file, kept in memory while the server runs. getfiliali hands out a session id; the
+// other requests are answered only with the company's latest one.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,11 +26,16 @@ namespace StubServer
         {
           return "[]";
         }
+        if (query["cmdtype"] != "getfiliali" && !(query.TryGetValue("sessionid", out string sessionid) && sessionid == (string)company["session"]))
+        {
+          return "[]";
+        }
         var captures = (JArray)company["captures"];
         switch (query["cmdtype"])
         {
           case "getfiliali":
             string session = Guid.NewGuid().ToString("N");
+            company["session"] = session;
             foreach (JToken filiale in company["filiali"])
             {
               filiale["SessionID"] = session;

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -74,7 +75,7 @@ namespace StubServer
       string path = Uri.UnescapeDataString(request.Url.AbsolutePath);
       if (path.EndsWith("/CaptureServlet", StringComparison.Ordinal))
       {
-        return Encoding.UTF8.GetBytes(servlet.Answer(Query(request.RawUrl)));
+        return Encoding.UTF8.GetBytes(servlet.Answer(request.QueryString.AllKeys.Where(key => key != null).ToDictionary(key => key, key => request.QueryString[key])));
       }
       string file = Path.GetFullPath(root + path.TrimStart('/'));
       string folder = Path.GetDirectoryName(file);
@@ -96,31 +97,6 @@ namespace StubServer
         return Encoding.UTF8.GetBytes(File.ReadAllText(file).Replace("{host}", Host));
       }
       return File.ReadAllBytes(file);
-    }
-
-    /// <summary>
-    /// The query's key=value pairs, unescaped; act, which the dialog sends last and unescaped,
-    /// takes all that follows it. Parts without '=' (such as "sessionid?...") are left out.
-    /// </summary>
-    private static Dictionary<string, string> Query(string rawUrl)
-    {
-      var query = new Dictionary<string, string>();
-      string text = rawUrl.Substring(rawUrl.IndexOf('?') + 1);
-      int act = text.IndexOf("&act=", StringComparison.Ordinal);
-      if (act >= 0)
-      {
-        query["act"] = Uri.UnescapeDataString(text.Substring(act + 5));
-        text = text.Substring(0, act);
-      }
-      foreach (string pair in text.Split('&'))
-      {
-        int equals = pair.IndexOf('=');
-        if (equals > 0)
-        {
-          query[pair.Substring(0, equals)] = Uri.UnescapeDataString(pair.Substring(equals + 1));
-        }
-      }
-      return query;
     }
 
     public void Dispose()

@@ -61,7 +61,7 @@ namespace NorviMex.Tests
 
     private static void Login()
     {
-      Fill("rossi");
+      Fill("rossi#1");
       Click("BtnConferma");
     }
 
@@ -73,7 +73,7 @@ namespace NorviMex.Tests
     {
       using (var client = new WebClient())
       {
-        return JsonConvert.DeserializeObject<List<CaptureConfig>>(client.DownloadString(Configuration.captureurl + "CaptureServlet?cmdtype=getcaptureconfig&azicode=ACME"))
+        return JsonConvert.DeserializeObject<List<CaptureConfig>>(client.DownloadString(Text("TxtUrl") + "CaptureServlet?cmdtype=getcaptureconfig&azicode=ACME&sessionid=" + dialog.SessionID))
           .Select(c => c.Cfgid + " " + c.Cfgparametro + " " + c.Cfgvalore);
       }
     }
@@ -112,6 +112,13 @@ namespace NorviMex.Tests
           Click("BtnConferma");
           Assert.False(File.Exists(Configuration.applicationPath + "captured.java.ini"));
           Assert.Same(Get<TabPage>("TabLogin"), Get<TabControl>("tabControl1").SelectedTab);
+          Get<TextBox>("TxtAzienda").Text = "NESSUNA";
+          Ui.Raise(Get<TextBox>("TxtAzienda"), "OnLeave");
+          Assert.Empty(Get<ComboBox>("CmbFiliale").Items);
+          Get<TextBox>("TxtUrl").Text = Configuration.captureurl.Substring("http://".Length);
+          Ui.Raise(Get<TextBox>("TxtUrl"), "OnLeave");
+          Assert.Equal(dialog.redbgcolor, Get<TextBox>("TxtUrl").BackColor);
+          Assert.False(Get<Button>("BtnConferma").Enabled);
           Click("BtnAnnulla");
         });
     }
@@ -149,6 +156,8 @@ namespace NorviMex.Tests
 
     internal static void SavingAndDeleting()
     {
+      // The captures are saved on the server typed in the dialog, not on the configured one.
+      Configuration.captureurl = "http://127.0.0.1:1/";
       Run(() =>
         {
           Login();
@@ -157,16 +166,21 @@ namespace NorviMex.Tests
         () => Ui.CloseMessageBox(),
         () =>
         {
-          Get<TextBox>("TxtDepoDir").Text = @"D:\sabre2";
+          Get<TextBox>("TxtDepoDir").Text = @"D:\sabre & co #2";
           Click("BtnSalva");
         },
         () => Assert.Equal("La cattura dati SABRE è stata salvata correttamente", Ui.CloseMessageBox()),
         () =>
         {
-          string[] changed = { @"1 AMADEUS C:\capture\amadeus", @"2 SABRE D:\sabre2" };
+          string[] changed = { @"1 AMADEUS C:\capture\amadeus", @"2 SABRE D:\sabre & co #2" };
           Assert.Equal(changed, Server());
           Assert.Equal(changed, Grid());
           Click("BtnNuovo");
+          Click("BtnSalva");
+        },
+        () => Assert.Equal("Selezionare il tipo di cattura", Ui.CloseMessageBox()),
+        () =>
+        {
           Get<ComboBox>("CmbTipoCattura").SelectedIndex = 3;
           Get<TextBox>("TxtDepoDir").Text = @"E:\treni";
           Click("BtnSalvaPar");

@@ -52,6 +52,24 @@ namespace NorviMex.Tests
       }
     }
 
+    [Fact]
+    public void AggiornamentiWithoutNewurlOrRunnerKeepsCommandparameterAndHandsOverToUpdateNorviMex()
+    {
+      using (var app = new AppFolder())
+      {
+        app.Configure();
+        // served under x86_64/: the build's appversion.ini, a version with no newurl or runner
+        new IniFile(app.Dir + "NorviMex.ini").IniWriteValue("DEFAULT", "remoteurl", app.Url + "x86_64/");
+        using (Process child = app.Child(typeof(StartAndUpdateTests), nameof(ClickAggiornamenti), false))
+        {
+          Assert.True(child.WaitForExit(60000));
+        }
+        Assert.DoesNotContain("https:///", File.ReadAllText(app.Dir + "NorviMex.ini"));
+        AppFolder.WaitFor(() => File.Exists(app.ClientArgs), "the client of NorviMex started again");
+        Assert.False(File.Exists(app.Dir + "client.jar"));
+      }
+    }
+
     /// <summary>
     /// In Child: once the client is started, Aggiornamenti; the process ends in the update.
     /// </summary>

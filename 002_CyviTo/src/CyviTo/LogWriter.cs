@@ -10,6 +10,7 @@ namespace CyviTo
     /// </summary>
     public static class LogWriter
     {
+        [ThreadStatic]
         private static string m_exePath = string.Empty;
         private const string SWARNING = "WARNING";
         private const string SERROR = "ERROR";
