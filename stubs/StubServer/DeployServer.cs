@@ -1,7 +1,6 @@
 // Stand-in for NorviMex's deploy server (NorviMex.ini, appversion.ini, runner files) and for the
 // capture server's CaptureServlet: a small HttpListener on 127.0.0.1.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
