@@ -217,7 +217,7 @@ namespace CyviTo
 			CmbFiliale.Items.Clear();
 			foreach (Filiale fil in jsonFiliali)
 			{
-				if (!IsEmpti(fil.SessionID))
+				if (!IsEmpty(fil.SessionID))
 				{
 					SessionID = fil.SessionID;
 				}
@@ -242,28 +242,28 @@ namespace CyviTo
 		{
 			bool ret = true;
 			TxtUrl.BackColor = wbgcolor;
-			if (IsEmpti(TxtUrl.Text))
+			if (IsEmpty(TxtUrl.Text))
 			{
 				TxtUrl.BackColor = redbgcolor;
 				ret = false;
 			}
 
 			TxtAzienda.BackColor = wbgcolor;
-			if (IsEmpti(TxtAzienda.Text))
+			if (IsEmpty(TxtAzienda.Text))
 			{
 				TxtAzienda.BackColor = redbgcolor;
 				ret = false;
 			}
 
 			TxtLogin.BackColor = wbgcolor;
-			if (IsEmpti(TxtLogin.Text))
+			if (IsEmpty(TxtLogin.Text))
 			{
 				TxtLogin.BackColor = redbgcolor;
 				ret = false;
 			}
 
 			TxtPassword.BackColor = wbgcolor;
-			if (IsEmpti(TxtPassword.Text))
+			if (IsEmpty(TxtPassword.Text))
 			{
 				TxtPassword.BackColor = redbgcolor;
 				ret = false;
@@ -272,7 +272,7 @@ namespace CyviTo
 			return ret;
 		}
 
-		private static bool IsEmpti(string value)
+		private static bool IsEmpty(string value)
 		{
 			if (value == null)
 			{

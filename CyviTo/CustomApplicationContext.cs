@@ -33,7 +33,7 @@ namespace CyviTo
 
     private Process applicationProcess;
 
-    private readonly Timer aTimer;
+    private readonly Timer UpdateTimer;
     private readonly Timer CaptureTimer;
     public ToolStripItem menuCattura;
     public ToolStripItem statoCattura;
@@ -55,7 +55,7 @@ namespace CyviTo
       ContextMenu.Items.Add(Properties.Resources.StopNorviMex, null, StopMenuClickHandler)
           .Font = new Font(ContextMenu.Font, FontStyle.Bold); 
       ContextMenu.Items.Add(Properties.Resources.Separator);
-      ContextMenu.Items.Add(Properties.Resources.Aggiornamenti, null, SettingsContextMenuClickHandler)
+      ContextMenu.Items.Add(Properties.Resources.Aggiornamenti, null, UpdateContextMenuClickHandler)
       .Font = new Font(ContextMenu.Font, FontStyle.Bold);
       ContextMenu.Items.Add(Properties.Resources.Separator);
       menuCattura = ContextMenu.Items.Add(Properties.Resources.CatturaDati, Properties.Resources.catturadisabled, CatturaDatiClickHandler);
@@ -64,7 +64,7 @@ namespace CyviTo
       {
         statoCattura = ContextMenu.Items.Add(Properties.Resources.Statocatturastarted, Properties.Resources.catturaattiva, CatturaToggleStatus);
         statoCattura.Font = new Font(ContextMenu.Font, FontStyle.Bold);
-        ShowCaptureSatus();
+        ShowCaptureStatus();
       }
       ContextMenu.Items.Add(Properties.Resources.Separator);
       ContextMenu.Items.Add(Properties.Resources.Informazioni, null, AboutContextMenuClickHandler);
@@ -80,7 +80,7 @@ namespace CyviTo
 
       javaExist = Directory.Exists(currentpath + JavaHomePath);
       CaptureTimer = new Timer();
-      CaptureTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnCpaTimedEvent);
+      CaptureTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnCaptureTimedEvent);
       CaptureTimer.SynchronizingObject = ContextMenu;
       CaptureTimer.Interval = 6000;
       CaptureTimer.Start();
@@ -112,16 +112,16 @@ namespace CyviTo
         { OpenNorviMex(); }
       }
       //start timer
-      aTimer = new Timer();
-      aTimer.Elapsed += OnTimedEvent;
-      aTimer.Interval = 1000;
-      aTimer.Start();
+      UpdateTimer = new Timer();
+      UpdateTimer.Elapsed += OnUpdateTimedEvent;
+      UpdateTimer.Interval = 1000;
+      UpdateTimer.Start();
     }
 
-    private void OnCpaTimedEvent(object sender, System.Timers.ElapsedEventArgs e)
+    private void OnCaptureTimedEvent(object sender, System.Timers.ElapsedEventArgs e)
     {
       CaptureTimer.Stop();
-      ShowCaptureSatus();
+      ShowCaptureStatus();
       CaptureTimer?.Start();
     }
 
@@ -133,17 +133,17 @@ namespace CyviTo
         if (ServiceControl.Status == ServiceControllerStatus.Running)
         {
           ToggleService("stop");
-          ShowCaptureSatus();
+          ShowCaptureStatus();
         }
         else
         {
           ToggleService("start");
-          ShowCaptureSatus();
+          ShowCaptureStatus();
         }
       }
     }
 
-    private void ShowCaptureSatus()
+    private void ShowCaptureStatus()
     {
       if (ServiceControl != null)
       {
@@ -289,14 +289,14 @@ namespace CyviTo
     }
 
 
-    private void OnTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
+    private void OnUpdateTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
     {
-      aTimer?.Stop();
+      UpdateTimer?.Stop();
       ShowUpdate(false);
-      if (aTimer != null)
+      if (UpdateTimer != null)
       {
-        aTimer.Interval = 360000;
-        aTimer.Start();
+        UpdateTimer.Interval = 360000;
+        UpdateTimer.Start();
       }
 
     }
@@ -345,7 +345,7 @@ namespace CyviTo
       ExitThread();
     }
 
-    private void SettingsContextMenuClickHandler(object sender, EventArgs eventArgs)
+    private void UpdateContextMenuClickHandler(object sender, EventArgs eventArgs)
     {
       ShowUpdate(true);
     }
