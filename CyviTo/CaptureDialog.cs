@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Configuration;
 using System.Net;
-using System.Linq;
 using Newtonsoft.Json;
 using System.IO;
-using System.Security;
 
 namespace CyviTo
 {
@@ -121,7 +118,7 @@ namespace CyviTo
 			string Result = wc.DownloadString(new Uri(url + @"CaptureServlet?cmdtype=login&azicode="+Uri.EscapeDataString(azicode)+"&sessionid="+sessionid+"&username="+Uri.EscapeDataString(login)+"&pwd="+Uri.EscapeDataString(password)));
 
 			List<object> returnListJson = JsonConvert.DeserializeObject<List<object>>(Result);
-			if (returnListJson != null && returnListJson.ToArray().Length == 13)
+			if (returnListJson != null && returnListJson.Count == 13)
 			{
 				IniFile SaveCaptureIniFile = new IniFile(applicationPath + @"captured.java.ini");
 
@@ -320,7 +317,7 @@ namespace CyviTo
 
 		private int FindCaptValue(string cattura)
 		{
-			List<CaptureType> captList = (List<CaptureType>)((System.Windows.Forms.BindingSource)CmbTipoCattura.DataSource).DataSource;
+			List<CaptureType> captList = (List<CaptureType>)((BindingSource)CmbTipoCattura.DataSource).DataSource;
 			foreach(CaptureType catt in captList){
 				if (catt.Name == cattura)
 				{
@@ -380,7 +377,6 @@ namespace CyviTo
 			using (WebClient wc = new WebClient())
 			{
 				wc.BaseAddress = TxtUrl.Text;
-				string url =TxtUrl.Text;
 				string azicode = TxtAzienda.Text;
 				string commonUrl = @"CaptureServlet?cmdtype="+cmdtype+"&azicode="+Uri.EscapeDataString(azicode)+"&sessionid="+sessionid;
 				wc.Headers.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; .NET CLR 1.0.3705;)");
@@ -889,7 +885,7 @@ namespace CyviTo
 			this.CancelButton = this.BtnAnnulla;
 			this.ClientSize = new Size(648, 454);
 			this.Controls.Add(this.tabControl1);
-			this.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
 			this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
 			this.Margin = new Padding(4);

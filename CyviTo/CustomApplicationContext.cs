@@ -7,7 +7,6 @@ using System.IO;
 using System.Net;
 using System.ServiceProcess;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Windows.Forms;
 using Timer = System.Timers.Timer;
 
@@ -80,7 +79,7 @@ namespace CyviTo
 
       javaExist = Directory.Exists(currentpath + JavaHomePath);
       CaptureTimer = new Timer();
-      CaptureTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnCaptureTimedEvent);
+      CaptureTimer.Elapsed += OnCaptureTimedEvent;
       CaptureTimer.SynchronizingObject = ContextMenu;
       CaptureTimer.Interval = 6000;
       CaptureTimer.Start();
@@ -312,7 +311,7 @@ namespace CyviTo
       };
       try
       {
-        Process p = Process.Start(startInfo);
+        Process.Start(startInfo);
       }
       catch (Win32Exception ex)
       {

@@ -18,7 +18,7 @@ namespace CyviTo
       ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
       // Check if there is not already another instance running
-      if (System.Diagnostics.Process.GetProcessesByName(System.IO.Path.GetFileNameWithoutExtension(Application.ExecutablePath)).Length == 1)
+      if (System.Diagnostics.Process.GetProcessesByName(Path.GetFileNameWithoutExtension(Application.ExecutablePath)).Length == 1)
       {
         var appCurrentPath = Path.GetDirectoryName(Application.ExecutablePath);
         WebClient webD = new WebClient();

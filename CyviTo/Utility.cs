@@ -19,8 +19,8 @@ namespace CyviTo
             {
                 ProcessStartInfo proc = new ProcessStartInfo();
                 proc.FileName = $"{applicationPath}\\getvol.cmd";
-                proc.Arguments = $"C:";
-                proc.WorkingDirectory = $"{applicationPath}";
+                proc.Arguments = "C:";
+                proc.WorkingDirectory = applicationPath;
                 proc.UseShellExecute = false;
                 proc.RedirectStandardOutput = true;
                 newP.StartInfo = proc;
@@ -41,7 +41,6 @@ namespace CyviTo
 
             using (StringReader reader = new StringReader(OutputContent))
             {
-                int lnnumber = 1;
                 var line = string.Empty;
                 do
                 {
@@ -52,7 +51,6 @@ namespace CyviTo
 
 				        if (m.Success)
 				        {
-					        int j = 0;
                             while (m.Success)
                             {
                                 if (m.GetType().Name == "Match")
@@ -62,11 +60,9 @@ namespace CyviTo
                                     hdserial = m.Value;
                                     break;
                                 }
-                                j++;
                                 m = m.NextMatch();
                             }
                         }
-                        lnnumber += 1;
                     }
 
                 } while (line != null);
